@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Time state of a time-controlled object.
+/// </summary>
+public enum ETimeStatus
+{
+    Normal = 0
+}
