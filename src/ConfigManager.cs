@@ -193,6 +193,7 @@ public class ConfigManager : MonoBehaviour
 			num = big_level_num + 1;
 			if (num > 4)
 			{
+				SaveAllConfig();
 				GameController.Instance.CompletedAllLevels();
 				return;
 			}

@@ -18,6 +18,9 @@ namespace Prime31
 		/// <summary>Test-only: the store answers this product as paid from now on.</summary>
 		public static void SetPaidForTest(string productId) { mPaidByTest.Add(productId); }
 
+		/// <summary>Host.NewScene drops the marks, so a mark never outlives the test that made it.</summary>
+		internal static void ClearPaidForTest() { mPaidByTest.Clear(); }
+
 		public static void init(string androidPublicKey) { }
 
 		/// <summary>The stand-in store offers no products.</summary>

@@ -14,7 +14,7 @@ namespace UnityEngine
         public static readonly List<string> AnalyticsCalls = new List<string>();
         public static bool QuitRequested { get; internal set; }
 
-        // Drops every object at once (no OnDestroy) and resets time, input, screen, prefs, registrations and records.
+        // Drops every object at once (no OnDestroy) and resets time, input, screen, prefs, registrations, records and the paid marks of the IAP stand-in.
         public static void NewScene()
         {
             foreach (GameObject g in World.objects)
@@ -38,6 +38,7 @@ namespace UnityEngine
             Screenshots.Clear();
             AnalyticsCalls.Clear();
             QuitRequested = false;
+            Prime31.IAP.ClearPaidForTest();
         }
 
         public static void Step(float dt = 1f / 60f)

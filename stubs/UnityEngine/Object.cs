@@ -161,7 +161,6 @@ namespace UnityEngine
         // awake: Awake ran; live: OnEnable ran and no OnDisable since; started: Start ran.
         internal bool awake, live, started;
         public Coroutine StartCoroutine(IEnumerator routine) => World.StartRoutine(this, routine);
-        public void StopAllCoroutines() => World.StopRoutines(this);
     }
 
     public class YieldInstruction { }
@@ -188,8 +187,6 @@ namespace UnityEngine
         public Vector3 lossyScale => par is null ? ls : Vector3.Scale(par.lossyScale, ls);
         public Transform parent { get => par; set => SetParent(value, true); }
         public Transform root => par is null ? this : par.root;
-        public int childCount => kids.Count;
-        public Transform GetChild(int index) => kids[index];
         public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);

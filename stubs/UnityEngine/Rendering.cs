@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic;
         public float aspect => (float)Screen.width / Screen.height;
 
         // The first active, enabled camera tagged "MainCamera".
@@ -23,7 +22,7 @@ namespace UnityEngine
             }
         }
 
-        // Orthographic projection, whatever the orthographic flag says.
+        // Orthographic projection.
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
             Vector3 c = transform.position;

@@ -43,7 +43,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; internal set; }
         public static float GetAxisRaw(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static bool GetButton(string buttonName) => buttons.Contains(buttonName);
         public static bool GetButtonDown(string buttonName) => buttonsDown.Contains(buttonName);
@@ -118,7 +117,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static bool HasKey(string key) => prefs.ContainsKey(key);
         public static void DeleteAll() => prefs.Clear();
-        public static void Save() { }
     }
 
     // A prefab registered by the host, else a file copied beside the assembly under Resources/.

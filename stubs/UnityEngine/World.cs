@@ -47,7 +47,7 @@ namespace UnityEngine
             bool found = false;
             foreach (Component c in go.comps.ToArray())
             {
-                if (!(c is MonoBehaviour mb) || mb.destroyed || !mb.enabled) continue;
+                if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
                 List<MethodInfo> ms = Methods(mb.GetType(), name);
                 if (ms.Count == 0) continue;
                 MethodInfo m = ms.Find(x => x.GetParameters().Length == (value != null ? 1 : 0)) ?? ms[0];
