@@ -9,14 +9,9 @@ public struct Vector2
     public float x, y;
     public Vector2(float x, float y) { this.x = x; this.y = y; }
     public static Vector2 zero => new Vector2(0f, 0f);
-    public static Vector2 one => new Vector2(1f, 1f);
     public float magnitude => MathF.Sqrt(x * x + y * y);
     public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-    public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
-    public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-    public static Vector2 operator *(float d, Vector2 a) => a * d;
-    public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
     public static bool operator ==(Vector2 a, Vector2 b) => (a - b).magnitude < 1e-5f;
     public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
     public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
@@ -30,7 +25,6 @@ public struct Vector3
 {
     public float x, y, z;
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-    public Vector3(float x, float y) : this(x, y, 0f) { }
     public static Vector3 zero => new Vector3(0f, 0f, 0f);
     public static Vector3 one => new Vector3(1f, 1f, 1f);
     public static Vector3 forward => new Vector3(0f, 0f, 1f);
@@ -39,7 +33,6 @@ public struct Vector3
     public float sqrMagnitude => x * x + y * y + z * z;
     public float magnitude => MathF.Sqrt(sqrMagnitude);
     public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-    public void Normalize() => this = normalized;
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
@@ -50,10 +43,7 @@ public struct Vector3
     public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
     public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-    public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
     public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-    public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-    public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(MathF.Min(a.x, b.x), MathF.Min(a.y, b.y), MathF.Min(a.z, b.z));
     public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(MathF.Max(a.x, b.x), MathF.Max(a.y, b.y), MathF.Max(a.z, b.z));
     public override bool Equals(object o) => o is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
     public override int GetHashCode() => HashCode.Combine(x, y, z);
@@ -149,11 +139,6 @@ public struct Color
     public Color(float r, float g, float b) : this(r, g, b, 1f) { }
     public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f);
     public static Color black => new Color(0f, 0f, 0f);
-    public static Color white => new Color(1f, 1f, 1f);
-    public static Color red => new Color(1f, 0f, 0f);
-    public static Color green => new Color(0f, 1f, 0f);
-    public static Color blue => new Color(0f, 0f, 1f);
-    public static Color clear => new Color(0f, 0f, 0f, 0f);
     public static bool operator ==(Color p, Color q) =>
         new Vector3(p.r - q.r, p.g - q.g, p.b - q.b).sqrMagnitude + (p.a - q.a) * (p.a - q.a) < 1e-10f;
     public static bool operator !=(Color p, Color q) => !(p == q);
@@ -171,10 +156,8 @@ public struct Rect
     public float yMax => y + height;
     public Vector2 min => new Vector2(xMin, yMin);
     public Vector2 max => new Vector2(xMax, yMax);
-    public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
     // Max edges are outside.
     public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-    public bool Contains(Vector3 p) => Contains(new Vector2(p.x, p.y));
 }
 
 public struct Bounds
@@ -184,55 +167,30 @@ public struct Bounds
     public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
     public Vector3 min => center - extents;
     public Vector3 max => center + extents;
-    public bool Contains(Vector3 p) => SqrDistance(p) == 0f;
-    public bool Intersects(Bounds o)
-    {
-        Vector3 a0 = min, a1 = max, b0 = o.min, b1 = o.max;
-        return a0.x <= b1.x && a1.x >= b0.x && a0.y <= b1.y && a1.y >= b0.y && a0.z <= b1.z && a1.z >= b0.z;
-    }
     // Squared distance from p to the box; 0 inside or on it.
     public float SqrDistance(Vector3 p) => Vector3.Max(Vector3.Max(min - p, p - max), Vector3.zero).sqrMagnitude;
-    public void Encapsulate(Vector3 p)
-    {
-        Vector3 lo = Vector3.Min(min, p), hi = Vector3.Max(max, p);
-        center = (lo + hi) * 0.5f; extents = (hi - lo) * 0.5f;
-    }
 }
 
 public static class Mathf
 {
     public const float PI = MathF.PI;
-    public static readonly float Epsilon = float.Epsilon;
-    public const float Infinity = float.PositiveInfinity;
     // One decimal, invariant culture; "-0.0" shown as "0.0" as old Unity/Mono did.
     internal static string F1(float v) { string s = v.ToString("F1", CultureInfo.InvariantCulture); return s == "-0.0" ? "0.0" : s; }
     public static float Sin(float f) => MathF.Sin(f);
-    public static float Cos(float f) => MathF.Cos(f);
     public static float Abs(float f) => Math.Abs(f);
-    public static int Abs(int i) => Math.Abs(i);
     public static float Sqrt(float f) => MathF.Sqrt(f);
-    public static float Pow(float f, float p) => MathF.Pow(f, p);
     public static float Min(float a, float b) => a < b ? a : b;
-    public static int Min(int a, int b) => a < b ? a : b;
     public static float Max(float a, float b) => a > b ? a : b;
-    public static int Max(int a, int b) => a > b ? a : b;
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-    public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => Clamp(v, 0f, 1f);
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     public static float Sign(float f) => f >= 0f ? 1f : -1f;
-    public static bool Approximately(float a, float b) =>
-        Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
-    public static float Round(float f) => MathF.Round(f); // halves go to even, as in Unity
-    public static float Floor(float f) => MathF.Floor(f);
 }
 
 public static class Random
 {
     static readonly System.Random rng = new System.Random();
     public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-    public static float Range(float min, float max) => min + (max - min) * value;
-    public static float value => rng.Next(0, 16777217) / 16777216f; // 0..1, both ends included
 }
 
 public struct LayerMask

@@ -69,7 +69,7 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public class Material : Object { public Color color = Color.white; }
+    public class Material : Object { public Color color = new Color(1f, 1f, 1f); }
     public class Sprite : Object { }
     public class Texture : Object { }
     public class AudioClip : Object { }
