@@ -22,9 +22,10 @@ public class UIWindowHowToPlay : MonoBehaviour
 
     void OnEnable()
     {
-        // Every opening starts at the first page with Previous disabled.
+        // Every opening starts at the first page with Previous disabled and Next enabled.
         mCurPage = 0;
         btnPrevPage.interactable = false;
+        btnNextPage.interactable = true;
         ShowPage();
     }
 

@@ -67,6 +67,15 @@ public class GameplayUiTests
 		Assert.True(help.btnNextPage.interactable);
 		Scene.Click(help.btnPrevPage);
 		Assert.Equal("1 / 3", help.txtPageNum.text);
+		Scene.Click(help.btnNextPage);
+		Scene.Click(help.btnNextPage);
+		help.gameObject.SetActive(false);
+		help.gameObject.SetActive(true);
+		Assert.Equal("1 / 3", help.txtPageNum.text);
+		Assert.False(help.btnPrevPage.interactable);
+		Assert.True(help.btnNextPage.interactable);
+		Scene.Click(help.btnNextPage);
+		Assert.Equal("2 / 3", help.txtPageNum.text);
 	}
 
 	[Fact]
