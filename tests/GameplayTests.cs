@@ -239,14 +239,11 @@ public class GameplayTests
 		return crate.attachedRigidbody.velocity;
 	}
 
-	// A size 5 camera at z -10 in bounds x -20..20, y -5..15, after its Start.
+	// The start's camera following a target there, after its Start.
 	static FollowCamera2D Follow(Vector3 target)
 	{
-		FollowCamera2D cam = Scene.Make("Camera", null, typeof(Camera), typeof(FollowCamera2D)).GetComponent<FollowCamera2D>();
-		cam.transform.position = new Vector3(0f, 0f, -10f);
-		cam.target = Scene.Make("Target");
+		FollowCamera2D cam = Scene.FollowCamera(Scene.Make("Target"));
 		cam.target.transform.position = target;
-		cam.levelBounds = new Rect(-20f, -5f, 40f, 20f);
 		Host.Step();
 		return cam;
 	}

@@ -322,17 +322,7 @@ public class MenuTests
 	/// <summary>Tiles for episodes 1 to 4, after their Start.</summary>
 	internal static UIBigLevelItem[] Tiles()
 	{
-		UIBigLevelItem[] tiles = new UIBigLevelItem[4];
-		for (int i = 0; i < 4; i++)
-		{
-			UIBigLevelItem tile = Scene.Add<UIBigLevelItem>(MenuUIController.Instance.uiWindows[0], "Episode" + (i + 1));
-			tile.bigLevelNum = i + 1;
-			tile.txtStarCount = Scene.Add<Text>(tile.gameObject);
-			tile.lockMask = Scene.Make("LockMask", tile.gameObject);
-			tile.btnUnlock = Scene.Make("BtnUnlock", tile.gameObject, typeof(Button));
-			tile.requireStarsBox = Scene.Make("RequireStars", tile.gameObject);
-			tiles[i] = tile;
-		}
+		UIBigLevelItem[] tiles = Scene.Tiles(MenuUIController.Instance.uiWindows[0]);
 		Host.Step();
 		return tiles;
 	}
@@ -353,12 +343,7 @@ public class MenuTests
 	/// <summary>The settings window, after its Start.</summary>
 	internal static UIWindowSettings Settings()
 	{
-		UIWindowSettings window = Scene.Inactive<UIWindowSettings>("04_Settings");
-		window.sldSoundFX = Scene.Add<Slider>(window.gameObject, "SoundFX");
-		window.sldBgMusic = Scene.Add<Slider>(window.gameObject, "BgMusic");
-		window.btnMoreGames = Scene.Add<Button>(window.gameObject, "MoreGames");
-		window.btnRemoveAds = Scene.Add<Button>(window.gameObject, "RemoveAds");
-		Scene.Activate(window);
+		UIWindowSettings window = Scene.Activate(Scene.Settings(null));
 		Host.Step();
 		return window;
 	}

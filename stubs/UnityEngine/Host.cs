@@ -79,15 +79,18 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
-        static List<MonoBehaviour> LiveBehaviours()
+        // The components of type T on active scene objects that pass the filter.
+        internal static List<T> LiveComponents<T>(Predicate<T> keep) where T : Component
         {
-            List<MonoBehaviour> list = new List<MonoBehaviour>();
+            List<T> list = new List<T>();
             foreach (GameObject g in objects.ToArray())
                 if (g.Live)
                     foreach (Component c in g.comps)
-                        if (c is MonoBehaviour mb && mb.live) list.Add(mb);
+                        if (c is T t && keep(t)) list.Add(t);
             return list;
         }
+
+        static List<MonoBehaviour> LiveBehaviours() => LiveComponents<MonoBehaviour>(mb => mb.live);
 
         static void Pass(string name)
         {
@@ -124,14 +127,6 @@ namespace UnityEngine
             else Debug.LogError("Scene '" + name + "' couldn't be loaded: no layout was registered with Host.RegisterScene.");
         }
 
-        internal static List<Collider> Colliders()
-        {
-            List<Collider> list = new List<Collider>();
-            foreach (GameObject g in objects)
-                if (g.Live)
-                    foreach (Component c in g.comps)
-                        if (c is Collider col && col.enabled && !col.destroyed) list.Add(col);
-            return list;
-        }
+        internal static List<Collider> Colliders() => LiveComponents<Collider>(c => c.enabled && !c.destroyed);
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's rendering, sound and debug classes (Camera, Canvas, Mesh, Renderer, Material, Audio, Animator, GUI, Gizmos, Debug): nothing is drawn or heard, the values are only kept.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -10,17 +11,7 @@ namespace UnityEngine
         public float aspect => (float)Screen.width / Screen.height;
 
         // The first active, enabled camera tagged "MainCamera".
-        public static Camera main
-        {
-            get
-            {
-                foreach (GameObject g in World.objects)
-                    if (g.Live && g.CompareTag("MainCamera"))
-                        foreach (Component c in g.comps)
-                            if (c is Camera cam && cam.enabled) return cam;
-                return null;
-            }
-        }
+        public static Camera main => World.LiveComponents<Camera>(c => c.enabled && c.CompareTag("MainCamera")).FirstOrDefault();
 
         // Orthographic projection.
         public Vector3 ScreenToWorldPoint(Vector3 p)

@@ -96,8 +96,8 @@ namespace UnityEngine
 
         internal static void EnabledChanged(MonoBehaviour mb)
         {
-            if (mb.en && mb.awake && !mb.live && mb.go.Live) { mb.live = true; Call(mb, "OnEnable"); }
-            else if (!mb.en && mb.live) { mb.live = false; Call(mb, "OnDisable"); }
+            if (mb.en) { if (mb.awake) Wake(mb); }
+            else if (mb.live) { mb.live = false; Call(mb, "OnDisable"); }
         }
 
         // What Unity's serializer does for a new component: null public fields of [Serializable] plain classes get an instance.
