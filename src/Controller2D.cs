@@ -256,7 +256,7 @@ public class Controller2D : MonoBehaviour
 	{
 		jump.jumping = true;
 		jump.reachedApex = false;
-		jump.lastTime = 0f;
+		jump.lastTime = timeline.time;
 		jump.lastStartHeight = base.transform.position.y;
 		jump.lastButtonTime = -10f;
 	}

@@ -61,7 +61,6 @@ public class KMDialog : MonoBehaviour
                 // the same buttons.
                 if (ok_callback != null)
                 {
-                    btnOK_OK.onClick.AddListener(PlayClickSound);
                     // Listeners fire in the order they were added, so the callback runs before
                     // CloseDialog.
                     btnOK_OK.onClick.AddListener(ok_callback);
@@ -79,7 +78,6 @@ public class KMDialog : MonoBehaviour
                     btnOKCancel_OK.onClick.AddListener(ok_callback);
                 }
                 btnOKCancel_OK.onClick.AddListener(CloseDialog);
-                btnOKCancel_OK.onClick.AddListener(PlayClickSound);
 
                 break;
 

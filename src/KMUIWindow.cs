@@ -207,8 +207,9 @@ public class KMUIWindow : MonoBehaviour {
 				mActive = null;
 			}
 
-			// Entries destroyed since they were pushed come back null and are skipped.
-			while (mActive == null)
+			// Entries destroyed since they were pushed come back null and are skipped; when none is
+			// left, no window is active.
+			while (mActive == null && mHistory.size > 0)
 			{
 				mActive = mHistory.Pop();
 
@@ -264,8 +265,8 @@ public class KMUIWindow : MonoBehaviour {
 
 	void Update ()
 	{
-		// Fading only runs while a window is active.
-		if (mActive == null)
+		// Nothing to do while no window is active or fading.
+		if (mActive == null && mFading.size == 0)
 		{
 			return;
 		}
@@ -291,6 +292,8 @@ public class KMUIWindow : MonoBehaviour {
 				// Window is still not visible -- deactivate it
 				w.gameObject.SetActive(false);
 			}
+			// A window destroyed while fading leaves a null entry, which is dropped too.
+			else mFading.RemoveAt(count);
 		}
 		
 		// The active window fades in only once every outgoing window is gone, growing from 0.8 to

@@ -61,7 +61,7 @@ public class PlatformerPushBodies : MonoBehaviour
 		mAnimator.SetBool("isPushing", true);
 
 		// not moving enough? stop the pushing animation
-		if (controller.movement.walkSpeed < 0.1f)
+		if (controller.GetSpeed() < 0.1f)
 		{
 			mAnimator.SetBool("isPushing", false);
 		}

@@ -54,6 +54,8 @@ public class UISmallLevelItem : MonoBehaviour
         if (star_count > 3) star_count = 3;
 
         string levelKey = string.Format("{0}_{1}", big_level_num, small_level_num);
+        isUnlocked = ConfigManager.smallLevelData[levelKey].isUnlocked;
+        lockMaskObj.SetActive(!isUnlocked);
 
         // Stage numbers start at 1, so stage 1 uses imgAllLevelNum[0].
         imgLevelNum.sprite = imgAllLevelNum[small_level_num-1];

@@ -115,6 +115,8 @@ public class GameplayUiTests
 		Host.Step();
 		Assert.Single(parent.GetComponentsInChildren<Transform>());
 		Assert.Equal("a", new List<string> { "a" }.RandomItem());
+		List<int> digits = Enumerable.Range(0, 10).ToList();
+		Assert.True(Enumerable.Range(0, 50).Select(i => digits.RandomItem()).Distinct().Count() > 1);
 		Host.SetScreen(2272, 1280);
 		Host.SetMousePosition(new Vector3(300f, 1130f, 0f));
 		Host.SetMouseButton(0, true);

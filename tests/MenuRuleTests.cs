@@ -87,9 +87,13 @@ public class MenuRuleTests
 		KMUIWindow.Show("03_MenuSmallLevel");
 		menu.ShowSmallLevels(1);
 		Host.Step();
-		Scene.Click(MenuTests.Stages()[2]);
+		UISmallLevelItem[] stages = MenuTests.Stages();
+		stages[0].UpdateLevelNumAndStar(1, 3, 0);
+		Scene.Click(stages[2]);
+		Scene.Click(stages[0]);
 		Host.Step();
 		Assert.False(loaded);
+		Assert.True(stages[0].lockMaskObj.activeSelf);
 		Assert.Empty(Host.AnalyticsCalls);
 	}
 
@@ -128,16 +132,25 @@ public class MenuRuleTests
 	{
 		Scene.Reset();
 		MenuUIController menu = Scene.Menu();
-		KMUIWindow.Add(Scene.Make("04_Settings", null, typeof(RectTransform), typeof(CanvasGroup)));
-		KMUIWindow.Show("03_MenuSmallLevel");
-		KMUIWindow.Show("04_Settings");
+		GameObject big = menu.uiWindows[0], small = menu.uiWindows[1];
+		GameObject settings = Scene.Make("04_Settings", null, typeof(RectTransform), typeof(CanvasGroup));
+		KMUIWindow.Add(settings);
+		KMUIWindow.Show(small);
+		KMUIWindow.Show(settings);
 		Host.Steps(20);
-		UnityEngine.Object.Destroy(menu.uiWindows[1]);
+		KMUIWindow.Show(big);
+		UnityEngine.Object.Destroy(settings);
+		Host.Steps(20);
+		Assert.Equal(1f, big.GetComponent<CanvasGroup>().alpha);
+		KMUIWindow.GoBack();
+		Assert.Same(small, KMUIWindow.current);
+		Assert.True(small.activeSelf);
+		Assert.Equal(1f, small.GetComponent<CanvasGroup>().alpha);
+		KMUIWindow.Show(big);
+		UnityEngine.Object.Destroy(small);
 		Host.Step();
 		KMUIWindow.GoBack();
-		Assert.Same(menu.uiWindows[0], KMUIWindow.current);
-		Assert.True(menu.uiWindows[0].activeSelf);
-		Assert.Equal(1f, menu.uiWindows[0].GetComponent<CanvasGroup>().alpha);
+		Assert.True(KMUIWindow.current == null);
 	}
 
 	[Fact]
@@ -158,6 +171,8 @@ public class MenuRuleTests
 		Assert.False(small.activeSelf);
 		KMUIWindow.Show(small);
 		KMUIWindow.Close();
+		Host.Steps(12);
+		Assert.False(small.activeSelf);
 		KMUIWindow.GoBack();
 		Assert.Null(KMUIWindow.current);
 		KMUIWindow.Show(big);
@@ -167,9 +182,9 @@ public class MenuRuleTests
 	}
 
 	[Theory]
-	[InlineData(EKMDialogType.OK, 1)]
-	[InlineData(EKMDialogType.OKCancel, 0)]
-	public void Dialog_OkRunsTheCallbackBeforeTheDialogCloses(EKMDialogType kind, int clicksBefore)
+	[InlineData(EKMDialogType.OK)]
+	[InlineData(EKMDialogType.OKCancel)]
+	public void Dialog_OkRunsTheCallbackBeforeTheDialogCloses(EKMDialogType kind)
 	{
 		Scene.Reset();
 		Scene.Canvas();
@@ -177,8 +192,8 @@ public class MenuRuleTests
 		KM3rdSDKManager.Instance.PopUpDialog(kind, "Sure?", () => heard = Host.SoundsPlayed.Count);
 		KMDialog dialog = Scene.LastDialog();
 		Scene.Click(kind == EKMDialogType.OK ? dialog.btnOK_OK : dialog.btnOKCancel_OK);
-		Assert.Equal(clicksBefore, heard);
-		Assert.Equal(new[] { "sound_click", "sound_click" }, Host.SoundsPlayed);
+		Assert.Equal(0, heard);
+		Assert.Equal(new[] { "sound_click" }, Host.SoundsPlayed);
 		Host.Steps(10);
 		Assert.Empty(Scene.Dialogs());
 	}
