@@ -63,16 +63,11 @@ public class ConfigManager : MonoBehaviour
 	/// </summary>
 	private static T GetConfigVar<T>(EPlayerPrefEnum prefEnum, [Optional] T defVal)
 	{
-		T result;
 		if (HasKey(prefEnum))
 		{
-			result = LoadAndDeserialize<T>(prefEnum);
+			return LoadAndDeserialize<T>(prefEnum);
 		}
-		else
-		{
-			result = defVal;
-		}
-		return result;
+		return defVal;
 	}
 
 	/// <summary>
@@ -115,18 +110,15 @@ public class ConfigManager : MonoBehaviour
 		smallLevelData = new Dictionary<string, SmallLevelData>();
 		for (int i = 1; i <= 4; i++)
 		{
-			string text = $"{i}";
 			BigLevelData bigLevel = new BigLevelData(i, 0, false);
 			if (i == 1)
 			{
 				bigLevel.isUnlocked = true;
 			}
-			bigLevelData.Add(text, bigLevel);
+			bigLevelData.Add($"{i}", bigLevel);
 			for (int j = 1; j <= 5; j++)
 			{
-				string key2 = $"{i}_{j}";
-				SmallLevelData value2 = new SmallLevelData(i, j, 0, false, false);
-				smallLevelData.Add(key2, value2);
+				smallLevelData.Add($"{i}_{j}", new SmallLevelData(i, j, 0, false, false));
 			}
 		}
 		DoUnlockBigLevel(1);
@@ -142,22 +134,22 @@ public class ConfigManager : MonoBehaviour
 
 	public static int GetAllStarCount()
 	{
-		int num = 0;
+		int starCount = 0;
 		foreach (KeyValuePair<string, SmallLevelData> item in smallLevelData)
 		{
-			num += item.Value.starCount;
+			starCount += item.Value.starCount;
 		}
-		return num;
+		return starCount;
 	}
 
 	public static int CalBigLevelStarCount(int big_level_num)
 	{
-		int num = 0;
+		int starCount = 0;
 		for (int i = 1; i <= 5; i++)
 		{
-			num += GetSmallLevelStarCount(big_level_num, i);
+			starCount += GetSmallLevelStarCount(big_level_num, i);
 		}
-		return num;
+		return starCount;
 	}
 
 	public static int GetSmallLevelStarCount(int big_level_num, int small_level_num)
@@ -169,29 +161,29 @@ public class ConfigManager : MonoBehaviour
 
 	public static void FinishAndUnlockNextLevel(int big_level_num, int small_level_num, int star_count)
 	{
-		string key = $"{big_level_num}";
-		string text = $"{big_level_num}_{small_level_num}";
-		UnityEngine.Debug.LogFormat("FinishAndUnlockNextLevel: {0}", text);
-		smallLevelData[text].bigLevelNum = big_level_num;
-		smallLevelData[text].smallLevelNum = small_level_num;
-		smallLevelData[text].isUnlocked = true;
-		smallLevelData[text].isFinished = true;
+		string bigLevelKey = $"{big_level_num}";
+		string levelKey = $"{big_level_num}_{small_level_num}";
+		UnityEngine.Debug.LogFormat("FinishAndUnlockNextLevel: {0}", levelKey);
+		smallLevelData[levelKey].bigLevelNum = big_level_num;
+		smallLevelData[levelKey].smallLevelNum = small_level_num;
+		smallLevelData[levelKey].isUnlocked = true;
+		smallLevelData[levelKey].isFinished = true;
 		// A level's star count only rises. The big level's total is recomputed only when a small
 		// level's best improves.
-		if (star_count > smallLevelData[text].starCount)
+		if (star_count > smallLevelData[levelKey].starCount)
 		{
-			smallLevelData[text].starCount = star_count;
-			bigLevelData[key].starCount = CalBigLevelStarCount(big_level_num);
+			smallLevelData[levelKey].starCount = star_count;
+			bigLevelData[bigLevelKey].starCount = CalBigLevelStarCount(big_level_num);
 		}
-		int num = big_level_num;
-		int num2 = small_level_num + 1;
+		int nextBigLevelNum = big_level_num;
+		int nextSmallLevelNum = small_level_num + 1;
 		// After small level 5 the next level is small level 1 of the next big level. Finishing big
 		// level 4 ends the game here.
-		if (num2 > 5)
+		if (nextSmallLevelNum > 5)
 		{
-			num2 = 1;
-			num = big_level_num + 1;
-			if (num > 4)
+			nextSmallLevelNum = 1;
+			nextBigLevelNum = big_level_num + 1;
+			if (nextBigLevelNum > 4)
 			{
 				SaveAllConfig();
 				GameController.Instance.CompletedAllLevels();
@@ -199,12 +191,12 @@ public class ConfigManager : MonoBehaviour
 			}
 			// Small level 1 of the next big level is not unlocked here. CheckAndUnlockBigLevel
 			// unlocks it only when all five previous levels are finished.
-			GlobalManager.recentUnlockLevelNum = num;
+			GlobalManager.recentUnlockLevelNum = nextBigLevelNum;
 			UnityEngine.Debug.Log("================= Pre CheckAndUnlockNextBigLevel() ");
 		}
 		else
 		{
-			DoUnlockSmallLevel(num, num2);
+			DoUnlockSmallLevel(nextBigLevelNum, nextSmallLevelNum);
 		}
 		// Every big level is rechecked, so finishing the last missing level of any group unlocks
 		// the next one.
@@ -258,16 +250,16 @@ public class ConfigManager : MonoBehaviour
 	/// </summary>
 	public static int GetMaxUnlockedLevel()
 	{
-		int num = 0;
+		int maxUnlockedLevel = 0;
 		for (int i = 1; i <= 4; i++)
 		{
 			string key = $"{i}";
 			if (bigLevelData[key].isUnlocked)
 			{
-				num = i;
+				maxUnlockedLevel = i;
 			}
 		}
-		return num;
+		return maxUnlockedLevel;
 	}
 
 	public static void UnlockPurchasedBigLevel(int big_level_num)
@@ -290,16 +282,16 @@ public class ConfigManager : MonoBehaviour
 		// finished.
 		if (big_level_num > 1 && big_level_num <= 4)
 		{
-			bool flag = true;
+			bool isPreviousFinished = true;
 			for (int j = 1; j <= 5; j++)
 			{
 				string key = $"{big_level_num - 1}_{j}";
 				if (!smallLevelData[key].isFinished)
 				{
-					flag = false;
+					isPreviousFinished = false;
 				}
 			}
-			if (flag)
+			if (isPreviousFinished)
 			{
 				DoUnlockBigLevel(big_level_num);
 				DoUnlockSmallLevel(big_level_num, 1);

@@ -138,50 +138,50 @@ public class Controller2D : MonoBehaviour
 
 	private void UpdateSmoothedMovementDirection()
 	{
-		float num = 0f;
+		float horizontalInput = 0f;
 		if (canControl && GameController.Instance.curDirection != 0)
 		{
-			num = GameController.Instance.curDirection;
+			horizontalInput = GameController.Instance.curDirection;
 			// The on-screen direction is consumed, so the button must set it again each frame to
 			// keep moving. Nonzero keyboard input overrides it.
 			GameController.Instance.curDirection = 0;
 		}
 		if (Input.GetAxisRaw("Horizontal") != 0f)
 		{
-			num = Input.GetAxisRaw("Horizontal");
+			horizontalInput = Input.GetAxisRaw("Horizontal");
 		}
 		if (!canControl)
 		{
-			num = 0f;
+			horizontalInput = 0f;
 		}
-		movement.isMoving = (Mathf.Abs(num) > 0f);
+		movement.isMoving = (Mathf.Abs(horizontalInput) > 0f);
 		if (movement.isMoving)
 		{
-			movement.direction = new Vector3(num, 0f, 0f);
+			movement.direction = new Vector3(horizontalInput, 0f, 0f);
 		}
 		if (controller.isGrounded)
 		{
 			// The target is |input| clamped to 1, times walkSpeed and runSpeed: 1 × 1.4 × 2 = 2.8.
 			// Each frame closes speedSmoothing × dt of the gap, e.g. 10 × 0.016 = 0.16.
-			float a = movement.speedSmoothing * timeline.deltaTime;
-			float a2 = Mathf.Min(Mathf.Abs(num), 1f);
-			a2 *= movement.walkSpeed;
-			a2 *= movement.runSpeed;
-			movement.speed = Mathf.Lerp(movement.speed, a2, a);
+			float smoothing = movement.speedSmoothing * timeline.deltaTime;
+			float targetSpeed = Mathf.Min(Mathf.Abs(horizontalInput), 1f);
+			targetSpeed *= movement.walkSpeed;
+			targetSpeed *= movement.runSpeed;
+			movement.speed = Mathf.Lerp(movement.speed, targetSpeed, smoothing);
 			movement.hangTime = 0f;
 		}
 		else
 		{
-			float a3 = movement.speedSmoothing * timeline.deltaTime;
-			float a4 = Mathf.Min(Mathf.Abs(num), 1f);
-			a4 *= movement.walkSpeed;
-			a4 *= movement.runSpeed;
-			movement.speed = Mathf.Lerp(movement.speed, a4, a3);
+			float smoothing = movement.speedSmoothing * timeline.deltaTime;
+			float targetSpeed = Mathf.Min(Mathf.Abs(horizontalInput), 1f);
+			targetSpeed *= movement.walkSpeed;
+			targetSpeed *= movement.runSpeed;
+			movement.speed = Mathf.Lerp(movement.speed, targetSpeed, smoothing);
 			movement.hangTime += timeline.deltaTime;
 			if (movement.isMoving)
 			{
 				// Air steering accumulates into inAirVelocity until landing clears it.
-				movement.inAirVelocity += new Vector3(Mathf.Sign(num), 0f, 0f) * timeline.deltaTime * movement.inAirControlAcceleration;
+				movement.inAirVelocity += new Vector3(Mathf.Sign(horizontalInput), 0f, 0f) * timeline.deltaTime * movement.inAirControlAcceleration;
 			}
 		}
 	}
@@ -263,13 +263,11 @@ public class Controller2D : MonoBehaviour
 
 	private void UpdateEffects()
 	{
-		bool flag = areEmittersOn;
+		bool wereEmittersOn = areEmittersOn;
 		areEmittersOn = (jump.jumping && movement.verticalSpeed > 0.0);
-		if (flag != areEmittersOn)
+		if (wereEmittersOn != areEmittersOn)
 		{
-			ParticleEmitter[] componentsInChildren = GetComponentsInChildren<ParticleEmitter>();
-			ParticleEmitter[] array = componentsInChildren;
-			foreach (ParticleEmitter particleEmitter in array)
+			foreach (ParticleEmitter particleEmitter in GetComponentsInChildren<ParticleEmitter>())
 			{
 				particleEmitter.emit = areEmittersOn;
 			}
@@ -302,9 +300,9 @@ public class Controller2D : MonoBehaviour
 		{
 			// Carries the character by how far its contact point on the platform moved since last
 			// frame.
-			Vector3 b = activePlatform.TransformPoint(activeLocalPlatformPoint);
-			Vector3 b2 = b - activeGlobalPlatformPoint;
-			base.transform.position += b2;
+			Vector3 newGlobalPlatformPoint = activePlatform.TransformPoint(activeLocalPlatformPoint);
+			Vector3 moveDistance = newGlobalPlatformPoint - activeGlobalPlatformPoint;
+			base.transform.position += moveDistance;
 			lastPlatformVelocity = Vector3.zero;
 		}
 		else
@@ -314,11 +312,11 @@ public class Controller2D : MonoBehaviour
 		// Cleared before Move so the OnControllerColliderHit calls made during Move decide whether
 		// a platform is still under the character.
 		activePlatform = null;
-		Vector3 position = base.transform.position;
-		Vector3 vector = movement.direction * movement.speed + new Vector3(0f, movement.verticalSpeed, 0f) + movement.inAirVelocity;
-		vector *= timeline.deltaTime;
-		movement.collisionFlags = controller.Move(vector);
-		movement.velocity = (base.transform.position - position) / timeline.deltaTime;
+		Vector3 lastPosition = base.transform.position;
+		Vector3 currentMovementOffset = movement.direction * movement.speed + new Vector3(0f, movement.verticalSpeed, 0f) + movement.inAirVelocity;
+		currentMovementOffset *= timeline.deltaTime;
+		movement.collisionFlags = controller.Move(currentMovementOffset);
+		movement.velocity = (base.transform.position - lastPosition) / timeline.deltaTime;
 		if (activePlatform != null)
 		{
 			activeGlobalPlatformPoint = base.transform.position;
@@ -342,10 +340,10 @@ public class Controller2D : MonoBehaviour
 				jump.doubleJumping = false;
 				jump.canDoubleJump = false;
 				SendMessage("DidLand", SendMessageOptions.DontRequireReceiver);
-				Vector3 vector2 = movement.direction * movement.speed + movement.inAirVelocity;
-				if (vector2.sqrMagnitude > 0.01)
+				Vector3 landingMovement = movement.direction * movement.speed + movement.inAirVelocity;
+				if (landingMovement.sqrMagnitude > 0.01)
 				{
-					movement.direction = vector2.normalized;
+					movement.direction = landingMovement.normalized;
 				}
 			}
 		}

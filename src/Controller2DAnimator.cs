@@ -30,27 +30,27 @@ public class Controller2DAnimator : MonoBehaviour
 	{
 		if (mController2D.IsGrounded())
 		{
-			mAnimator.SetFloat("moveSpeed", mController2D.movement.speed);
-			mAnimator.SetBool("isGrounded", true);
+			mAnimator.SetFloat(STR_ANI_MoveSpeed, mController2D.movement.speed);
+			mAnimator.SetBool(STR_ANI_isGrounded, true);
 		}
 		else
 		{
-			mAnimator.SetBool("isGrounded", false);
+			mAnimator.SetBool(STR_ANI_isGrounded, false);
 		}
 		if (mController2D.IsJumping())
 		{
-			mAnimator.SetFloat("verticalVelocity", mController2D.movement.verticalSpeed);
+			mAnimator.SetFloat(STR_ANI_VerticalVelocity, mController2D.movement.verticalSpeed);
 		}
 		if (GameController.Instance.isPlayerDead)
 		{
 			// isDead is never cleared here.
-			mAnimator.SetBool("isDead", true);
+			mAnimator.SetBool(STR_ANI_isDead, true);
 		}
-		mAnimator.SetBool("isPushing", false);
+		mAnimator.SetBool(STR_ANI_isPushing, false);
 		// Runs after the grounded update so a stopped game always shows zero speed.
 		if (!GameController.Instance.isPlaying)
 		{
-			mAnimator.SetFloat("moveSpeed", 0f);
+			mAnimator.SetFloat(STR_ANI_MoveSpeed, 0f);
 		}
 	}
 }
