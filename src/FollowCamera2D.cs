@@ -37,7 +37,7 @@ public class FollowCamera2D : MonoBehaviour {
 
 		// Half-height equals orthographicSize and half-width scales by aspect. For example, size 5
 		// at 1920x1080 gives about 8.89.
-		float camHalfWidth = (float)(mCamera.orthographicSize * (Screen.width / (float)Screen.height));
+		float camHalfWidth = mCamera.orthographicSize * (Screen.width / (float)Screen.height);
 		x = Mathf.Clamp(x, _min.x + camHalfWidth, _max.x - camHalfWidth);
 		// The lower limit keeps a full half-height inside; the upper limit uses half of it. For
 		// example, size 5 with yMax 20 gives 17.5.

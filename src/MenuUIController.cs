@@ -87,11 +87,11 @@ public class MenuUIController : MonoBehaviour
     /// </summary>
     public void ShowAndFocusBigLevel()
     {
-        int num = GlobalManager.recentUnlockLevelNum;
-        if (num > 0 && ConfigManager.bigLevelData[num.ToString()].isUnlocked)
+        int bigLevelNum = GlobalManager.recentUnlockLevelNum;
+        if (bigLevelNum > 0 && ConfigManager.bigLevelData[bigLevelNum.ToString()].isUnlocked)
         {
             SoundController.Instance.PlaySound(ESoundFX.sound_levelunlock);
-            KM3rdSDKManager.Instance.PopUpDialog(EKMDialogType.OK, "Episode " + num + " was unlocked.");
+            KM3rdSDKManager.Instance.PopUpDialog(EKMDialogType.OK, "Episode " + bigLevelNum + " was unlocked.");
             GlobalManager.recentUnlockLevelNum = 0;
         }
     }

@@ -32,7 +32,7 @@ public class PlatformerPushBodies : MonoBehaviour
 		LayerMask hitObjLayer = 1 << body.gameObject.layer;
 		// Layer 8 gives mask 256; a zero AND means the layer is not in pushLayers. The default of
 		// -1 sets every bit, so every layer passes.
-		if (((int)hitObjLayer & (int)pushLayers.value) == 0) return;
+		if (((int)hitObjLayer & pushLayers.value) == 0) return;
 
 		// We dont want to push objects below us
 		if (hit.moveDirection.y < -0.3f)

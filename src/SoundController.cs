@@ -51,11 +51,10 @@ public class SoundController : MonoBehaviour
 	/// <typeparam name="T">The 1st type parameter.</typeparam>
 	private static T GetRandomEnum<T>()
 	{
-		Array A = Enum.GetValues(typeof(T));
+		Array values = Enum.GetValues(typeof(T));
 		// The int overload of Random.Range excludes the upper bound, so indexes 0 to Length-1 can
 		// all be picked.
-		T V = (T)A.GetValue(UnityEngine.Random.Range(0, A.Length));
-		return V;
+		return (T)values.GetValue(UnityEngine.Random.Range(0, values.Length));
 	}
 
 	/// <summary>

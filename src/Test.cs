@@ -17,8 +17,8 @@ public class Test : MonoBehaviour {
 	void Start () 
 	{
 
-		GameObject game = (GameObject)Resources.Load("Example/Text");
-		GameObject text = GameObject.Instantiate(game) as GameObject;
+		GameObject prefab = (GameObject)Resources.Load("Example/Text");
+		GameObject text = GameObject.Instantiate(prefab) as GameObject;
 		text.transform.SetParent(transform);
 		text.transform.localPosition = Vector3.zero;
 	}

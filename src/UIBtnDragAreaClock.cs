@@ -39,7 +39,7 @@ public class UIBtnDragAreaClock : MonoBehaviour, IBeginDragHandler, IDragHandler
         mCurAreaObj = (GameObject)Instantiate(areaClockPrefab, transform.position, Quaternion.identity);
         // Moving to the pointer at once makes the zone appear under the finger instead of at the
         // button.
-        mCurAreaObj.transform.position = GetObjWorldPosition((Vector3)eventData.position);
+        mCurAreaObj.transform.position = GetObjWorldPosition(eventData.position);
         mFxAreaClockScp = mCurAreaObj.GetComponent<FXAreaClock>();
 
         // update effect
@@ -56,7 +56,7 @@ public class UIBtnDragAreaClock : MonoBehaviour, IBeginDragHandler, IDragHandler
     public void OnDrag(PointerEventData eventData)
     {
         Debug.Log("OnDrag");
-        mCurAreaObj.transform.position = GetObjWorldPosition((Vector3)eventData.position);
+        mCurAreaObj.transform.position = GetObjWorldPosition(eventData.position);
 
         // == Collision Check
         ApplyCollisionCheck();

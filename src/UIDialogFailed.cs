@@ -16,14 +16,14 @@ public class UIDialogFailed : MonoBehaviour
 
     public void OnEnable()
     {
-        StartCoroutine(WaitAndShowStarsSucc());
+        StartCoroutine(WaitAndShowButtons());
     }
 
     /// <summary>
     /// Only the first two buttons are shown, 0.6 seconds after each enable, so dialogButtons needs
     /// at least two entries.
     /// </summary>
-    IEnumerator WaitAndShowStarsSucc()
+    IEnumerator WaitAndShowButtons()
     {
         yield return new WaitForSeconds(0.6f);
 
