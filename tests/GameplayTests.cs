@@ -1,11 +1,11 @@
-// Gameplay jobs 16 to 21: moving, animator, pushing, footsteps, touch pad and camera.
+// Gameplay: moving, animator, pushing, footsteps, touch pad and camera.
 using UnityEngine;
 using Xunit;
 
 public class GameplayTests
 {
 	[Fact]
-	public void Job16_Moving_TouchPadWalksAndJumps()
+	public void Moving_TouchPadWalksAndJumps()
 	{
 		Scene.Reset();
 		Controller2D player = Scene.Stage();
@@ -78,7 +78,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Job17_Animator_SpeedGroundRiseDeathAndStop()
+	public void Animator_SpeedGroundRiseDeathAndStop()
 	{
 		Scene.Reset();
 		Controller2D player = Scene.Stage();
@@ -99,7 +99,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Job18_Pushing_WalkingIntoACrateMovesIt()
+	public void Pushing_WalkingIntoACrateMovesIt()
 	{
 		Scene.Reset();
 		Controller2D player = Scene.Stage();
@@ -137,7 +137,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Job19_Footsteps_GroundSpawnsDustAndPlaysWalk()
+	public void Footsteps_GroundSpawnsDustAndPlaysWalk()
 	{
 		Scene.Reset();
 		Controller2D player = Scene.Stage();
@@ -175,7 +175,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Job20_TouchPad_LeftWinsOneJumpPerPressLiftClears()
+	public void TouchPad_LeftWinsOneJumpPerPressLiftClears()
 	{
 		Scene.Reset();
 		Scene.Sound();
@@ -206,7 +206,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Job21_Camera_FollowsAndBuildsBlackWalls()
+	public void Camera_FollowsAndBuildsBlackWalls()
 	{
 		Scene.Reset();
 		FollowCamera2D cam = Follow(new Vector3(3f, 4f, 0f));

@@ -1,4 +1,4 @@
-// Gameplay jobs 22 to 26: time glow, time zones, zone capture, player look and tutorial.
+// Gameplay: time glow, time zones, zone capture, player look and tutorial.
 using System.Linq;
 using Chronos;
 using UnityEngine;
@@ -9,7 +9,7 @@ using Xunit;
 public class GameplayTimeTests
 {
 	[Fact]
-	public void Job22_TimeGlow_SlowClockGlowsAndOutOfTimeObjectPulses()
+	public void TimeGlow_SlowClockGlowsAndOutOfTimeObjectPulses()
 	{
 		Scene.Reset();
 		Scene.Sound();
@@ -47,7 +47,7 @@ public class GameplayTimeTests
 	}
 
 	[Fact]
-	public void Job23_TimeZones_DragFreezesTimeAndPlacesAZone()
+	public void TimeZones_DragFreezesTimeAndPlacesAZone()
 	{
 		Scene.Reset();
 		UIBtnDragAreaClock button = DragButton(ETimeAreaClockType.speedMin);
@@ -92,7 +92,7 @@ public class GameplayTimeTests
 	}
 
 	[Fact]
-	public void Job24_ZoneCapture_EnterSlowsTheTimelineExitReleases()
+	public void ZoneCapture_EnterSlowsTheTimelineExitReleases()
 	{
 		Scene.Reset();
 		Timeline timeline = Scene.Add<Timeline>();
@@ -107,7 +107,7 @@ public class GameplayTimeTests
 	}
 
 	[Fact]
-	public void Job25_PlayerLook_TimeControlSwapsEffectAndMaterial()
+	public void PlayerLook_TimeControlSwapsEffectAndMaterial()
 	{
 		Scene.Reset();
 		Player player = Scene.Add<Player>();
@@ -125,7 +125,7 @@ public class GameplayTimeTests
 	}
 
 	[Fact]
-	public void Job26_Tutorial_NoticeOnceForThePlayerAndClosingResumesTime()
+	public void Tutorial_NoticeOnceForThePlayerAndClosingResumesTime()
 	{
 		Scene.Reset();
 		Scene.Sound();

@@ -1,4 +1,4 @@
-// Gameplay jobs 27 to 32: result dialogs, how to play, small effects, tools, JSON and language.
+// Gameplay: result dialogs, how to play, small effects, tools, JSON and language.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -12,7 +12,7 @@ using Xunit;
 public class GameplayUiTests
 {
 	[Fact]
-	public void Job27_ResultDialogs_StarsAppearInTurnThenTheButtons()
+	public void ResultDialogs_StarsAppearInTurnThenTheButtons()
 	{
 		Scene.Reset();
 		Scene.Sound();
@@ -33,7 +33,7 @@ public class GameplayUiTests
 	}
 
 	[Fact]
-	public void Job28_HowToPlay_NextTurnsPageCloseShowsPause()
+	public void HowToPlay_NextTurnsPageCloseShowsPause()
 	{
 		Scene.Reset();
 		Scene.Sound();
@@ -79,7 +79,7 @@ public class GameplayUiTests
 	}
 
 	[Fact]
-	public void Job29_SmallEffects_ColourEmitterStopAndRealTime()
+	public void SmallEffects_ColourEmitterStopAndRealTime()
 	{
 		Scene.Reset();
 		GameObject painted = Scene.Make("Painted", null, typeof(MeshFilter), typeof(ColorChanger));
@@ -101,7 +101,7 @@ public class GameplayUiTests
 	}
 
 	[Fact]
-	public void Job30_Tools_AddChildClearRandomItemGuiButton()
+	public void Tools_AddChildClearRandomItemGuiButton()
 	{
 		Scene.Reset();
 		GameObject parent = Scene.Make("Parent");
@@ -137,7 +137,7 @@ public class GameplayUiTests
 	}
 
 	[Fact]
-	public void Job31_Json_ParsesTextAndSerializesIt()
+	public void Json_ParsesTextAndSerializesIt()
 	{
 		Scene.Reset();
 		JSONNode node = JSON.Parse("{ \"n\": 5, \"list\": [1.5, \"a\\\"b\"] }");
@@ -160,7 +160,7 @@ public class GameplayUiTests
 	}
 
 	[Fact]
-	public void Job32_Language_SetsEnglishAndPlacesTheText()
+	public void Language_SetsEnglishAndPlacesTheText()
 	{
 		Scene.Reset();
 		Host.RegisterPrefab("Example/Text", Scene.Make("Text", null, typeof(Text)));

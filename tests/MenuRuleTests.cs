@@ -1,4 +1,4 @@
-// The rules, branches and error paths that the menu jobs rest on.
+// The rules, branches and error paths that the menu features rest on.
 using System;
 using System.Linq;
 using com.syderex.KMPlugins;

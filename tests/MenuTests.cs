@@ -1,4 +1,4 @@
-// One test per menu job (1 to 15), each run through the game's code as the scene joins it.
+// One test per menu feature, each run through the game's code as the scene joins it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +11,7 @@ using Xunit;
 public class MenuTests
 {
 	[Fact]
-	public void Job01_Progress_FirstStartMakesEpisodesAndLaterStartLoadsThem()
+	public void Progress_FirstStartMakesEpisodesAndLaterStartLoadsThem()
 	{
 		Scene.Reset();
 		Scene.Menu();
@@ -28,7 +28,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job02_SkillTable_LoadAllConfigReadsARowForEachStage()
+	public void SkillTable_LoadAllConfigReadsARowForEachStage()
 	{
 		Scene.Reset();
 		Scene.Menu();
@@ -40,7 +40,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job03_Finish_KeepsStarsOpensNextStageAndSaves()
+	public void Finish_KeepsStarsOpensNextStageAndSaves()
 	{
 		Scene.Reset();
 		ConfigManager.InitAllData();
@@ -53,7 +53,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job04_Counting_StarsMaxUnlockedAndPurchase()
+	public void Counting_StarsMaxUnlockedAndPurchase()
 	{
 		Scene.Reset();
 		ConfigManager.InitAllData();
@@ -70,7 +70,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job05_EpisodeTile_ShowsStateOpensRefusesAndBuys()
+	public void EpisodeTile_ShowsStateOpensRefusesAndBuys()
 	{
 		Scene.Reset();
 		Scene.Menu();
@@ -92,7 +92,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job06_StageTile_ShowsNumberStarsLockAndStarts()
+	public void StageTile_ShowsNumberStarsLockAndStarts()
 	{
 		Scene.Reset();
 		MenuUIController menu = Scene.Menu();
@@ -113,7 +113,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job07_MenuStart_ShowsWindowAfterWaitAndAnnouncesUnlock()
+	public void MenuStart_ShowsWindowAfterWaitAndAnnouncesUnlock()
 	{
 		Scene.Reset();
 		Scene.Menu();
@@ -130,7 +130,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job08_Windows_ButtonShowsWindowsThatFadeOutAndIn()
+	public void Windows_ButtonShowsWindowsThatFadeOutAndIn()
 	{
 		Scene.Reset();
 		MenuUIController menu = Scene.Menu();
@@ -154,7 +154,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job09_Dialog_OkShowsMessageRunsCallbackAndCloses()
+	public void Dialog_OkShowsMessageRunsCallbackAndCloses()
 	{
 		Scene.Reset();
 		GameObject canvas = Scene.Canvas();
@@ -171,7 +171,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job10_Sound_EffectsMusicToggleAndVolumes()
+	public void Sound_EffectsMusicToggleAndVolumes()
 	{
 		Scene.Reset();
 		ConfigManager.soundVolume = 0.8f;
@@ -193,7 +193,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job11_Settings_SlidersSaveVolumesButtonsOpenPageAndBuy()
+	public void Settings_SlidersSaveVolumesButtonsOpenPageAndBuy()
 	{
 		Scene.Reset();
 		Scene.Menu();
@@ -213,7 +213,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job12_Purchase_FailsUnpaidAndPaidUnlocksAndReturnsToMenu()
+	public void Purchase_FailsUnpaidAndPaidUnlocksAndReturnsToMenu()
 	{
 		Scene.Reset();
 		MenuUIController menu = Scene.Menu();
@@ -233,7 +233,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job13_Analytics_LevelCallsExampleAndAppStatesReachUmeng()
+	public void Analytics_LevelCallsExampleAndAppStatesReachUmeng()
 	{
 		Scene.Reset();
 		Scene.Canvas();
@@ -254,7 +254,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job14_Share_CapturesAScreenshotNamedByTime()
+	public void Share_CapturesAScreenshotNamedByTime()
 	{
 		Scene.Reset();
 		Scene.Canvas();
@@ -265,7 +265,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job15_Keys_EscapeClicksBackButtonAndQuits()
+	public void Keys_EscapeClicksBackButtonAndQuits()
 	{
 		Scene.Reset();
 		Button back = Scene.Add<Button>(null, "BtnBack");
